@@ -18,7 +18,7 @@ namespace Ini
 		private static extern int WritePrivateProfileString(string psSection, string psKey, string psValue, string psFile);
 
 		[DllImport("kernel32", EntryPoint="GetPrivateProfileString", SetLastError=true)]
-		private static extern int GetPrivateProfileString(string psSection, string psKey, string psDefault, System.Text.StringBuilder psrReturn, int piBufferLen, string psFile);
+		private static extern int GetPrivateProfileString(string psSection, string psKey, string psDefault, [Out] byte[] psrReturn, int piBufferLen, string psFile);
 
 		private int liBufferLen = 255;
 
@@ -71,16 +71,16 @@ namespace Ini
 
 		public void ReadValues(string psSection, ref System.Array poValues)
 		{
-			// With a null key the call returns every key name in the section, each ending in '\0',
-			// so the split also leaves trailing empty entries.
-			poValues = z_GetString(psSection, null, null).Split(new char[] {'\0'});
+			// With a null key the call returns every key name in the section, each ending in '\0';
+			// the split drops the empty entries that these endings leave.
+			poValues = z_GetString(psSection, null, null).Split(new char[] {'\0'}, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		public void ReadSections(ref System.Array poSections)
 		{
 			// With a null section the call returns every section name, '\0'-separated, and the
-			// split leaves trailing empty entries as for keys.
-			poSections = z_GetString(null, null, null).Split(new char[] {'\0'});
+			// split drops the empty entries as for keys.
+			poSections = z_GetString(null, null, null).Split(new char[] {'\0'}, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		public void RemoveSection(string psSection)
@@ -91,15 +91,14 @@ namespace Ini
 
 		private string z_GetString(string psSection, string psKey, string psDefault)
 		{
-			// Capacity and maximum capacity are both liBufferLen, so the buffer can never grow
-			// beyond what the native call is told it may fill.
-			System.Text.StringBuilder lsrTemp =
-				new System.Text.StringBuilder(liBufferLen, liBufferLen);
+			// The buffer holds liBufferLen bytes, what the native call is told it may fill. It is
+			// read back by the count that the call returns, so names after a '\0' are kept.
+			byte[] lsrTemp = new byte[liBufferLen];
 
 			// GetPrivateProfileString copies at most liBufferLen characters, so a longer value
 			// comes back cut short with no error reported here.
-			GetPrivateProfileString(psSection, psKey, psDefault, lsrTemp, liBufferLen, lsIniFilename);
-			return lsrTemp.ToString();
+			int liLen = GetPrivateProfileString(psSection, psKey, psDefault, lsrTemp, liBufferLen, lsIniFilename);
+			return Encoding.Default.GetString(lsrTemp, 0, liLen);
 		}
 
 	}

@@ -41,10 +41,9 @@ namespace System.IO
 
             string iconFile = ini.ReadValue(".ShellClassInfo", "IconFile");
             string tempIconIndex = ini.ReadValue(".ShellClassInfo", "IconIndex");
-            // The existing icon is only saved as the original when its index is negative, and only
-            // then can RemoveFolderIcon bring it back. An empty IconIndex makes Int32.Parse throw
-            // here.
-            if (iconFile != "" && Int32.Parse(tempIconIndex) < 0)
+            // The existing icon is only saved as the original when its index is negative or empty,
+            // and only then can RemoveFolderIcon bring it back.
+            if (iconFile != "" && (tempIconIndex == "" || Int32.Parse(tempIconIndex) < 0))
             {
                 ini.WriteValue(".ShellClassInfo", "OriginalIconFile", iconFile);
                 if (tempIconIndex != "")
@@ -92,9 +91,9 @@ namespace System.IO
             }
             else
             {
-                // With no saved original and a negative index, the current icon counts as the
-                // folder's own, so it is left alone and the method returns early.
-                if (iconFile != "" && Int32.Parse(iconIndex) < 0)
+                // With no saved original and a negative or empty index, the current icon counts as
+                // the folder's own, so it is left alone and the method returns early.
+                if (iconFile != "" && (iconIndex == "" || Int32.Parse(iconIndex) < 0))
                     return true;
                 ini.WriteValue(".ShellClassInfo", "IconFile", null);
                 ini.WriteValue(".ShellClassInfo", "IconIndex", null);
