@@ -80,13 +80,27 @@ public class ColorFolderTests
         Assert.Equal("icons.dll,4", RegistryAccess.ReadStr(Registry.ClassesRoot, ext + "file\\DefaultIcon", null));
         Registry.ClassesRoot.DeleteSubKeyTree("." + ext);
         Registry.ClassesRoot.DeleteSubKeyTree(ext + "file");
+
+        // A name longer than the registry takes: the write fails, and so does the call.
+        Assert.False(ColorFolder.ChangeFileIcon(ext + new string('x', 300), "icons.dll", 4));
     }
 
     [Fact]
-    public void RefreshKeepsTheIconSize()
+    public void RefreshKeepsTheIconSize_AbsentStaysAbsent()
     {
         string before = RegistryAccess.ReadStr(Registry.CurrentUser, Metrics, "Shell Icon Size");
         ColorFolder.RefreshIconCache();
         Assert.Equal(before, RegistryAccess.ReadStr(Registry.CurrentUser, Metrics, "Shell Icon Size"));
+
+        Registry.CurrentUser.OpenSubKey(Metrics, true).DeleteValue("Shell Icon Size");
+        try
+        {
+            ColorFolder.RefreshIconCache();
+            Assert.Null(RegistryAccess.ReadStr(Registry.CurrentUser, Metrics, "Shell Icon Size"));
+        }
+        finally
+        {
+            RegistryAccess.WriteStr(Registry.CurrentUser, Metrics, "Shell Icon Size", before);
+        }
     }
 }

@@ -169,10 +169,10 @@ namespace Microsoft.Win32
 				// Open Subkey
 				rk = rk.OpenSubKey(subKey);
 				// If keyName not found opens and returns Nothing
-				string sKeyValue = rk.GetValue(keyName).ToString();
-				// Close Registry
+				object oKeyValue = rk.GetValue(keyName);
+				// Close Registry before a missing value throws
 				rk.Close();
-				return sKeyValue;
+				return oKeyValue.ToString();
 			} catch {
 				return null;
 			}
@@ -180,7 +180,7 @@ namespace Microsoft.Win32
 
 		public static bool WriteStr(RegistryKey rk, string subKey, string keyName, string keyValue)
 		{ // Save a Key to the Registry
-			// CreateSubKey's result is not kept, so the key is opened a second time to get a
+			// CreateSubKey's handle is closed at once, and the key is opened a second time to get a
 			// writable handle.
 			try {
 				// Open Subkey as writable
@@ -188,7 +188,7 @@ namespace Microsoft.Win32
 				// Check if key subkey exists
 				if (skReg == null) {
 					// Create Subkey
-					rk.CreateSubKey(subKey);
+					rk.CreateSubKey(subKey).Close();
 					// Open Subkey as writable
 					skReg = rk.OpenSubKey(subKey, true);
 				}

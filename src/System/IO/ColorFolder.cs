@@ -56,8 +56,8 @@ namespace System.IO
             ini.WriteValue(".ShellClassInfo", "IconIndex", iconIndex.ToString());
 
             // Explorer reads desktop.ini only for folders marked System, so the icon appears only
-            // with this attribute set.
-            File.SetAttributes(path, FileAttributes.System);
+            // with this attribute set. The folder's other attributes are kept.
+            File.SetAttributes(path, File.GetAttributes(path) | FileAttributes.System);
             File.SetAttributes(desktopIni, FileAttributes.System | FileAttributes.Hidden);
 
             return true;
@@ -97,7 +97,7 @@ namespace System.IO
                     return true;
                 ini.WriteValue(".ShellClassInfo", "IconFile", null);
                 ini.WriteValue(".ShellClassInfo", "IconIndex", null);
-                File.SetAttributes(path, FileAttributes.Normal);
+                File.SetAttributes(path, File.GetAttributes(path) & ~FileAttributes.System);
             }
             ini.WriteValue(".ShellClassInfo", "OriginalIconFile", null);
             ini.WriteValue(".ShellClassInfo", "OriginalIconIndex", null);
@@ -118,11 +118,13 @@ namespace System.IO
             if (type == null)
             {
                 type = extension + "file";
-                RegistryAccess.WriteStr(Registry.ClassesRoot, "." + extension, null, type);
+                if (!RegistryAccess.WriteStr(Registry.ClassesRoot, "." + extension, null, type))
+                    return false;
             }
 
             // The DefaultIcon value has the form "file,index", for example "icons.dll,3".
-            RegistryAccess.WriteStr(Registry.ClassesRoot, type + "\\DefaultIcon", null, iconFileName + "," + iconIndex);
+            if (!RegistryAccess.WriteStr(Registry.ClassesRoot, type + "\\DefaultIcon", null, iconFileName + "," + iconIndex))
+                return false;
             RefreshIconCache();
             return true;
         }
@@ -135,8 +137,10 @@ namespace System.IO
         {
             // Briefly sets the shell icon size to a different value and then back, forcing the
             // icon cache to rebuild. If the current size is 32, 38 is used instead, because
-            // writing back the same size would change nothing.
-            int iconSizeCurrent = Int32.Parse(RegistryAccess.ReadStr(Registry.CurrentUser, "Control Panel\\Desktop\\WindowMetrics", "Shell Icon Size"));
+            // writing back the same size would change nothing. With no value the shell uses its
+            // default size, taken as 32, and the value is removed again afterwards.
+            string iconSize = RegistryAccess.ReadStr(Registry.CurrentUser, "Control Panel\\Desktop\\WindowMetrics", "Shell Icon Size");
+            int iconSizeCurrent = iconSize == null ? 32 : Int32.Parse(iconSize);
             int iconSizeTemp = 32;
             if (iconSizeCurrent == iconSizeTemp)
                 iconSizeTemp = 38;
@@ -147,7 +151,10 @@ namespace System.IO
             SendMessage(0xffff, 0x001A, 0x002A, 0);
             // Restores the user's own icon size. The second broadcast makes the shell take the
             // size back up.
-            RegistryAccess.WriteStr(Registry.CurrentUser, "Control Panel\\Desktop\\WindowMetrics", "Shell Icon Size", iconSizeCurrent.ToString());
+            if (iconSize == null)
+                Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop\\WindowMetrics", true).DeleteValue("Shell Icon Size");
+            else
+                RegistryAccess.WriteStr(Registry.CurrentUser, "Control Panel\\Desktop\\WindowMetrics", "Shell Icon Size", iconSizeCurrent.ToString());
             SendMessage(0xffff, 0x001A, 0x002A, 0);
         }
 
