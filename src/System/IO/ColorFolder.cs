@@ -152,7 +152,8 @@ namespace System.IO
             // Restores the user's own icon size. The second broadcast makes the shell take the
             // size back up.
             if (iconSize == null)
-                Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop\\WindowMetrics", true).DeleteValue("Shell Icon Size");
+                using (RegistryKey metrics = Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop\\WindowMetrics", true))
+                    metrics.DeleteValue("Shell Icon Size");
             else
                 RegistryAccess.WriteStr(Registry.CurrentUser, "Control Panel\\Desktop\\WindowMetrics", "Shell Icon Size", iconSizeCurrent.ToString());
             SendMessage(0xffff, 0x001A, 0x002A, 0);
